@@ -58,19 +58,19 @@ public class Achievements {
         
         switch (achievement) {
             case ACHIEVEMENTS.BountyHunter:
-                id = "ACHIEVEMENT_ID_BOUNTY_HUNTER";
+                id = GPGSIds.achievement_bounty_hunter;
                 break;
             case ACHIEVEMENTS.Mercenary:
-                id = "ACHIEVEMENT_ID_MERCENARY";
+                id = GPGSIds.achievement_mercenary;
                 break;
             case ACHIEVEMENTS.Legend:
-                id = "ACHIEVEMENT_ID_LEGEND";
+                id = GPGSIds.achievement_legend;
                 break;
             case ACHIEVEMENTS.GodLike:
-                id = "ACHIEVEMENT_ID_GODLIKE";
+                id = GPGSIds.achievement_god_like;
                 break;
             case ACHIEVEMENTS.TheCollector:
-                id = "ACHIEVEMENT_ID_THE_COLLECTOR";
+                id = GPGSIds.achievement_the_collector;
                 break;
         }
         if(id != null) { 

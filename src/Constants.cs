@@ -7,4 +7,5 @@ public static class Constants {
     /// Stored keys are prefixed with gameid, so changing gameid orphans previously saved flags.
     /// </summary>
     public const string storedkey_rateapp = gameid + ".RateApp";	
+    public const string storedkey_character = gameid + ".Character";
 }

@@ -3,6 +3,8 @@ using System;
 
 public class Rater {
 
+	//NOTE: the game's store page
+	public const string storePage = "https://play.google.com/store/apps/details?id=com.mimeren.tiny.wild.west";
 	private gamePlayManager gpm;
 
 	public Rater(){
@@ -48,7 +50,7 @@ public class Rater {
 	}
 
 	void showRate(){
-		Application.OpenURL("https://play.google.com/store/apps/details?id=com.mimeren.tiny.wild.west");
+		Application.OpenURL(storePage);
 	}
 
 	//is called to check if the time to show the rate us popup has come

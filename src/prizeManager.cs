@@ -51,6 +51,8 @@ public class prizeManager : MonoBehaviour
 
 	void OnEnable ()
 	{
+		//NOTE: each opening of the menu allows one spin
+		openGatcha = false;
 		winaprizeText.SetActive (true);
 		winaprizeText.GetComponent<Text> ().text = "WIN A PRIZE!";
 		playButton.SetActive (false);
