@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -44,7 +45,7 @@ public class gamePlayManager : MonoBehaviour
 		achievements = new Achievements();
 		rater = new Rater();
 
-		//NOTE: sounds are on until the player turns them off
+		//NOTE: sounds are on unless a saved setting says otherwise
 		if(!PlayerPrefs.HasKey("audio"))
 			PlayerPrefs.SetString("audio", "enable");
 
@@ -73,7 +74,7 @@ public class gamePlayManager : MonoBehaviour
 
 	//MARK: analytics
 
-	public void trackCoreEvent(Analytics.CORELOOP_EVENTS logEvent, System.Collections.Generic.Dictionary<string, string> opts)
+	public void trackCoreEvent(Analytics.CORELOOP_EVENTS logEvent, Dictionary<string, string> opts)
 	{
 		analytics.trackCoreEvent(logEvent, opts);
 	}

@@ -79,7 +79,6 @@ public class iTween : MonoBehaviour
 			tween.loopType = (LoopType)args["loopType"];
 		tween.oncomplete = args["oncomplete"] as string;
 		tween.oncompletetarget = (args["oncompletetarget"] as GameObject) ?? target;
-		EngineLoop.sync(target);
 		return tween;
 	}
 
