@@ -35,11 +35,7 @@ namespace GoogleMobileAds.Api
 		public void Destroy() { loaded = false; }
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type = "coins";
-		public double Amount = 1;
-	}
+	public class Reward : EventArgs { }
 
 	public class RewardBasedVideoAd
 	{

@@ -56,8 +56,6 @@ namespace UnityEngine
 			EngineLoop.objects.Add(this);
 		}
 
-		public bool activeSelf { get { return active; } }
-
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)
@@ -133,7 +131,7 @@ namespace UnityEngine
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 
 		public Vector3 position
 		{
