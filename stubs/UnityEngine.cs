@@ -125,7 +125,7 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		public Vector3 localPosition;
+		internal Vector3 localPosition;
 		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		internal Transform parentTransform;
