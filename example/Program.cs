@@ -16,7 +16,7 @@ public static class Program
 	{
 		buildScene();
 		EngineLoop.Frame();
-		Console.WriteLine("Taps: OBJECT METHOD [VALUE] | wait SECONDS | yes | no | show");
+		Console.WriteLine("Taps: BUTTON | OBJECT METHOD [VALUE] | wait SECONDS | yes | no | show");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -36,8 +36,12 @@ public static class Program
 		PlayerPrefs.Save();
 	}
 
+	//NOTE: each button's On Click, as the Unity scene holds it: the object it is sent to and the method
+	static Dictionary<GameObject, (GameObject target, string method)> onClick;
+
 	static void tap(string[] words)
 	{
+		GameObject button = words.Length == 1 ? onClick.Keys.FirstOrDefault(b => b.name == words[0]) : null;
 		if (words[0] == "wait")
 			EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 		else if (words[0] == "yes" || words[0] == "no")
@@ -47,16 +51,24 @@ public static class Program
 		}
 		else if (words[0] == "show")
 			show();
+		//NOTE: as in Unity, a hidden button takes no tap
+		else if (button != null && !button.activeInHierarchy)
+			Console.WriteLine("No button " + words[0] + " is shown.");
+		else if (button != null)
+			send(onClick[button].target, onClick[button].method);
 		else if (words.Length < 2)
 			Console.WriteLine("Unknown tap: " + words[0]);
 		else if (!GameObject.Find(words[0]))
 			Console.WriteLine("No active object " + words[0]);
 		else
-		{
-			//NOTE: a tap takes a frame, as in Unity, so what it opened has started before the next tap
-			GameObject.Find(words[0]).SendMessage(words[1], words.Length > 2 ? words[2] : null);
-			EngineLoop.Frame();
-		}
+			send(GameObject.Find(words[0]), words[1], words.Length > 2 ? words[2] : null);
+	}
+
+	//NOTE: a tap takes a frame, as in Unity, so what it opened has started before the next tap
+	static void send(GameObject target, string method, object value = null)
+	{
+		target.SendMessage(method, value);
+		EngineLoop.Frame();
 	}
 
 	//NOTE: each active object with its position and the text or sprite it shows, children under their parent
@@ -180,6 +192,8 @@ public static class Program
 		gom.giftButton = image("giftButton", gom.gameObject, 0, -50, "gift").gameObject;
 		gom.videoButton = image("videoButton", gom.gameObject, 0, -50, "video").gameObject;
 		gom.prizeButton = image("prizeButton", gom.gameObject, 0, -50, "prize").gameObject;
+		string[] links = { "rateUs", "achievements", "leaderboards", "share", "menu" };
+		GameObject[] linkButtons = links.Select((n, i) => image(n + "Button", gom.gameObject, -240 + 120 * i, -250, n).gameObject).ToArray();
 		gpm.gameoverMenu = gom.gameObject;
 		gom.gameObject.SetActive(false);
 
@@ -201,6 +215,24 @@ public static class Program
 		gpm.prizeMenu = prize.gameObject;
 		prize.gameObject.SetActive(false);
 
+		//NOTE: the player's buttons
+		onClick = new Dictionary<GameObject, (GameObject target, string method)>
+		{
+			[gom.giftButton] = (gom.gameObject, "openGift"),
+			[gom.videoButton] = (gom.gameObject, "openVideo"),
+			[gom.prizeButton] = (gom.gameObject, "openPrize"),
+			[linkButtons[0]] = (gom.gameObject, "gotoRateUs"),
+			[linkButtons[1]] = (gom.gameObject, "gotoAchievements"),
+			[linkButtons[2]] = (gom.gameObject, "gotoLeaderboards"),
+			[linkButtons[3]] = (gom.gameObject, "gotoShare"),
+			[linkButtons[4]] = (gom.gameObject, "backToMenu"),
+			[prize.prizeMachine] = (prize.gameObject, "randomGift"),
+			[prize.gift] = (prize.gameObject, "getGift"),
+			[prize.playButton] = (prize.gameObject, "onPlayClick"),
+			[prize.exchangePlay] = (prize.gameObject, "onPlayClick"),
+			[prize.exchangeButton] = (prize.gameObject, "onExchangeClick"),
+		};
+
 		//NOTE: level with the heart that the barman hands out
 		levelDesigner lvl = make("lvl").AddComponent<levelDesigner>();
 		lvl.gameObject.tag = "lvl";
@@ -209,7 +241,8 @@ public static class Program
 		lvl.heart.target = 1 << playerLayer;
 		lvl.heart.gameObject.SetActive(false);
 
-		GameObject barman = make("barman", null, 200, -410);
+		//NOTE: the barman starts beside the hero, so the hero picks up a heart he hands before he first walks
+		GameObject barman = make("barman", null, 30, -410);
 		barman.AddComponent<Animator>();
 		barman.AddComponent<barmanBehaviour>();
 

@@ -295,7 +295,7 @@ public class PickupTests : SceneTest
 		EngineLoop.Run(1.6f);
 		Assert.Equal(find("barman").transform.position.x, find("heart").transform.position.x);
 		EngineLoop.Run(31);
-		Assert.NotEqual(200, find("barman").transform.position.x);
+		Assert.NotEqual(30, find("barman").transform.position.x);
 	}
 
 	[Fact]
