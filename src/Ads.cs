@@ -105,7 +105,6 @@ public class Ads {
 
 		rewardedVideo.OnAdRewarded += handleRewardBasedVideoRewarded;
 		rewardedVideo.OnAdClosed += handleRewardBasedVideoClosed;
-		rewardedVideo.OnAdLeavingApplication += handleRewardBasedVideoClosed;
 
 	}
 

@@ -623,8 +623,8 @@ public class gameBalancing
     //health balancing
     public static bool needsHeartWave(int wave, int enemiesKilled)
     {
-        // Returns true only when the wave is above 5 and enemiesKilled is negative, and then only
-        // on a coin flip. All other inputs return false without rolling.
-        return (wave > 5 && enemiesKilled < 0) ? UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f : false;
+        // Returns true only when the wave is above 5 and at least one enemy is killed, and then
+        // only on a coin flip. All other inputs return false without rolling.
+        return (wave > 5 && enemiesKilled > 0) ? UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f : false;
     }
 }

@@ -206,9 +206,7 @@ public class gameoverManager : MonoBehaviour
 		}
 		else
 		{
-			// This notification delay is fixed at 3 hours (10800 s), whatever giftIntervalHours
-			// is.
-			gpm.scheduleNotification(60*3*60);
+			gpm.scheduleNotification((int)(giftIntervalHours*60*60));
 		}
 			
 		string saveKey = "giftDate";

@@ -185,6 +185,8 @@ public class prizeManager : MonoBehaviour
 
 	public void onExchangeClick ()
 	{
+		//NOTE: one exchange per prize
+		exchangeButton.SetActive (false);
 		DOFlash ();
 		gpm.popUpText ("+" + gpm.getLastPrizeCoins () / 2 + " coins!");
 

@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): no ad network here. A load is ready at
 // once, Show logs the ad and uses it up, and a rewarded video plays to its end unless a test has
-// said that the viewer closes it early.
+// said that the viewer closes it early or taps it.
 using System;
 using UnityEngine;
 
@@ -42,13 +42,13 @@ namespace GoogleMobileAds.Api
 		static RewardBasedVideoAd instance;
 		//NOTE: set only by a test: the viewer closes the next videos before their end
 		public static bool viewerClosesEarly;
+		//NOTE: set only by a test: the viewer taps the next videos at their end, leaving the app, then closes them
+		public static bool viewerTapsAd;
 		string unitId;
 
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
-#pragma warning disable CS0067 // the viewer never leaves the app here
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
-#pragma warning restore CS0067
 
 		public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
@@ -64,6 +64,8 @@ namespace GoogleMobileAds.Api
 			unitId = null;
 			if (!viewerClosesEarly)
 				OnAdRewarded?.Invoke(this, new Reward());
+			if (viewerTapsAd)
+				OnAdLeavingApplication?.Invoke(this, EventArgs.Empty);
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -71,6 +73,7 @@ namespace GoogleMobileAds.Api
 		{
 			instance = null;
 			viewerClosesEarly = false;
+			viewerTapsAd = false;
 		}
 	}
 }

@@ -125,6 +125,11 @@ public class GameoverTests : SceneTest
 		EngineLoop.Run(1);
 		Assert.Equal(60, gpm.getUserMoney());
 		Assert.Equal("+50 coins!", gpm.popUp.text);
+		//NOTE: a tap on the ad leaves the app before the close: still one reward
+		GoogleMobileAds.Api.RewardBasedVideoAd.viewerTapsAd = true;
+		tap("gameover", "openVideo");
+		EngineLoop.Run(1);
+		Assert.Equal(110, gpm.getUserMoney());
 	}
 
 	[Fact]
@@ -231,6 +236,7 @@ public class PrizeTests : SceneTest
 		Assert.Null(find("money"));
 		tap("prize", "onExchangeClick");
 		Assert.Equal(160, gpm.getUserMoney());
+		Assert.Null(find("exchangeButton"));
 		EngineLoop.Run(1.5f);
 		Assert.Null(find("prize"));
 	}

@@ -143,9 +143,9 @@ public class BalancingTests
 	}
 
 	[Fact]
-	public void HeartWaveNeedsNegativeKills()
+	public void HeartWaveNeedsAWaveAboveFiveAndAKill()
 	{
-		Assert.All(Enumerable.Range(0, 50), kills => Assert.False(gameBalancing.needsHeartWave(10, kills)));
-		Assert.False(gameBalancing.needsHeartWave(5, -1));
+		Assert.Contains(true, Enumerable.Range(0, 50).Select(i => gameBalancing.needsHeartWave(6, 1)));
+		Assert.All(Enumerable.Range(0, 50), i => Assert.False(gameBalancing.needsHeartWave(5, 10) || gameBalancing.needsHeartWave(10, 0)));
 	}
 }
